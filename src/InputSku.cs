@@ -7,7 +7,6 @@ using pos.ClientLogic;
 using pos.ClientEntity.AddSinglePolicy;
 using pos.ClientEntity.SinglePolicy;
 using pos.ClientEntity.VipInfo;
-using pos.PSWinControls;
 using pos.ClientConfig;
 namespace pos.ClientEntity
 {

@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using pos.ClientConfig;
 using pos.ClientLogic;
-using pos.PSWinControls;
 using pos.ClientDataModel;
 
 namespace pos.ClientEntity

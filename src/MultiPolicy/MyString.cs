@@ -84,5 +84,26 @@ namespace pos.ClientEntity.MultiPolicy
 
             return targetstring;
         }
+
+        /// <summary>
+        /// split a formatted item on " and ": [0] the part that starts with key string, [1] the
+        /// other parts joined by " and "; null when no part starts with key string
+        /// </summary>
+        public static string[] MySplit(string sourceString, string keyString)
+        {
+            string[] parts = sourceString.Split(new string[] { " and " }, StringSplitOptions.RemoveEmptyEntries);
+            string keyPart = null;
+            string others = string.Empty;
+            foreach (string part in parts)
+            {
+                if (keyPart == null && MyIndexOf(part.Trim(), keyString) == 0)
+                    keyPart = part.Trim();
+                else
+                    others += (others.Length == 0 ? "" : " and ") + part.Trim();
+            }
+            if (keyPart == null)
+                return null;
+            return new string[] { keyPart, others };
+        }
     }
 }

@@ -5,8 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
 using pos.ClientLogic;
-using pos.Constant;
-using pos.PSWinControls;
 
 
 namespace pos.ClientEntity.MultiPolicy

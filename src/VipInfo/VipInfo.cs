@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using pos.ClientLogic;
-using pos.ClientEntity.UploadInfo;
 using pos.ClientConfig;
 using pos.ClientDataModel;
 
