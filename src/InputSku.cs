@@ -50,8 +50,7 @@ namespace pos.ClientEntity
         private VipTypeInfo _vtypeinfo = null;
 
         /// <summary>
-        /// Read only here and in SetJXYS, which no constructor calls, so the policy setup guarded
-        /// by this flag always runs.
+        /// Set by SetJXYS from sys_parm 6228; when set, the constructors skip the policy setup.
         /// </summary>
         private bool _isJXYS = false;//判断是否是西服租赁程序调用
 
@@ -130,6 +129,7 @@ namespace pos.ClientEntity
             _hasVip = hasvip;
             if (_hasVip) _cardNo = cardNo;
 
+            SetJXYS();
             if (!_isJXYS)
             {
                 // Order matters: InitAddSinglePolicy sets _posdisName, and InitSinglePolicy only
@@ -168,6 +168,7 @@ namespace pos.ClientEntity
             _hasVip = hasvip;
             if (_hasVip) _cardNo = cardNo;
 
+            SetJXYS();
             if (!_isJXYS)
             {
                 InitAddSinglePolicy();

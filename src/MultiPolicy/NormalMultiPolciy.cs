@@ -64,9 +64,7 @@ namespace pos.ClientEntity.MultiPolicy
                 {
                     if (dr.RowState == DataRowState.Deleted) continue;
                     // Totals are taken once, at construction, from live rows. qty must be an
-                    // integer string and amount a number, or parsing throws. _skuAmount is later
-                    // passed to the amount-reduction policy unchanged, even if earlier policies
-                    // changed the amounts.
+                    // integer string and amount a number, or parsing throws.
                     this._skuQty+=int.Parse(dr["qty"].ToString());
                     this._skuAmount += double.Parse(dr["amount"].ToString());
                 }
@@ -959,6 +957,18 @@ namespace pos.ClientEntity.MultiPolicy
             return skurecs;
 
         }
+        /// <summary>
+        /// The amount of the lines in al, which a reduction is shared over.
+        /// </summary>
+        protected double GetSkuALAmount(ArrayList al)
+        {
+            double amount = 0;
+            foreach (DataRow dr in this._skuData.Tables["td_saled_dt"].Rows)
+                if (dr.RowState != DataRowState.Deleted && this.IsSkuInSkuAL(dr["line"].ToString(), al))
+                    amount += double.Parse(dr["amount"].ToString());
+            return amount;
+        }
+
         protected virtual Boolean IsSkuInSkuAL(string skuline, ArrayList al)
         {
             // Line numbers are compared case-insensitively, as strings.
@@ -1130,7 +1140,7 @@ namespace pos.ClientEntity.MultiPolicy
 
                     int cursorstart = 0;
                     // This fills the first slots with the policies that did not overlap, in their
-                    // original order. cursorstart only advances when a slot is filled.
+                    // original order. cursorstart resumes just past the policy last taken.
                     for (int i = 0; i < realmps.Length - length; i++)
                     {
                         for (int j = cursorstart; j < allmps.Length; j++)
@@ -1146,7 +1156,7 @@ namespace pos.ClientEntity.MultiPolicy
                             if (!Isfound)
                             {
                                 realmps[i] = allmps[j];
-                                cursorstart++;
+                                cursorstart = j + 1;
                                 break;
                             }
                         }//end for j
@@ -1252,7 +1262,7 @@ namespace pos.ClientEntity.MultiPolicy
                             }
                             break;
                         case 3:
-                            MultiPolicyHelper.ExecutePolicyContent_MinusAmount(exevalue, tmpmpone.SkuAL, this._skuData.Tables["td_saled_dt"], this._skuAmount, this._IsMultiPolicy);
+                            MultiPolicyHelper.ExecutePolicyContent_MinusAmount(exevalue, tmpmpone.SkuAL, this._skuData.Tables["td_saled_dt"], GetSkuALAmount(tmpmpone.SkuAL), this._IsMultiPolicy);
                             break;
                         case 2:
                             {
@@ -1322,7 +1332,7 @@ namespace pos.ClientEntity.MultiPolicy
                             if (!Isfound)
                             {
                                 realmps[i] = allmps[j];
-                                cursorstart++;
+                                cursorstart = j + 1;
                                 break;
                             }
                         }//end for j
@@ -1410,7 +1420,7 @@ namespace pos.ClientEntity.MultiPolicy
                             }
                             break;
                         case 3:
-                            MultiPolicyHelper.ExecutePolicyContent_MinusAmount(exevalue, tmpmpone.SkuAL, this._skuData.Tables["td_saled_dt"], this._skuAmount, this._IsMultiPolicy);
+                            MultiPolicyHelper.ExecutePolicyContent_MinusAmount(exevalue, tmpmpone.SkuAL, this._skuData.Tables["td_saled_dt"], GetSkuALAmount(tmpmpone.SkuAL), this._IsMultiPolicy);
                             break;
                         case 2:
                             MultiPolicyHelper.ExecutePolicyContent_SpecialAmount(exevalue, tmpmpone.SkuAL, this._skuData.Tables["td_saled_dt"], this._IsMultiPolicy);

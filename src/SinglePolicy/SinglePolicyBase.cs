@@ -17,7 +17,7 @@ namespace pos.ClientEntity.SinglePolicy
         /// Default member discount; VipSinglePolicy replaces it with the card type's NormalDis when
         /// one is given.
         /// </summary>
-        public double VIPNormalDis = 1.5; 
+        public double VIPNormalDis = 1; 
 
 		public SinglePolicyBase()
 		{

@@ -1,0 +1,8 @@
+#!/usr/bin/env bash
+# Rings up one sale with the sample data: examples/run.sh STORE [--card CARD] CODE...
+set -euo pipefail
+here=$(cd "$(dirname "$0")" && pwd)
+dotnet build "$here/Sale/Sale.csproj" -nologo -v q >/dev/null
+out="$here/Sale/bin/Debug/net48"
+[ -f "$out/pos.db" ] || cat "$out/schema.sql" "$here/Sale/sample.sql" | sqlite3 "$out/pos.db"
+xvfb-run -a mono "$out/Sale.exe" "$@"
