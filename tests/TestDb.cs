@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Windows.Forms;
 using Mono.Data.Sqlite;
+using pos.ClientDataModel;
 using pos.ClientLogic;
 using Xunit;
 
@@ -52,13 +53,59 @@ namespace pos.ClientEntity.Tests
         }
 
         /// <summary>
-        /// An item: its style (brand attrib1), its price in the store.
+        /// An item of a style (brand attrib1) with the style's price in store S01.
         /// </summary>
-        public static string Item(string sku, string style, double price, string store = "S01", string brand = "B1")
+        public static string Item(string sku, string style, double price, string brand = "B1")
         {
-            return "insert into tc_sku (sku, style, clr, size, ClrName, SizeName) values ('" + sku + "','" + style + "','01','M','Red','Medium');"
+            return "insert into tc_sku (sku, style, clr, size, ClrName, SizeName, skuout) values ('" + sku + "','" + style + "','01','M','Red','Medium','X" + sku + "');"
                 + "insert or ignore into tc_style (style, style_name, attrib1) values ('" + style + "','Name " + style + "','" + brand + "');"
-                + "insert into tc_styleprice (style, store, fprice) values ('" + style + "','" + store + "'," + price + ");";
+                + "insert into tc_styleprice (style, store, fprice) values ('" + style + "','S01'," + price + ");";
+        }
+
+        /// <summary>
+        /// Member card C1 of type 1 (Gold) and C2 of type 2, both valid; type 1 has the rates 0.9 and 0.5 for brand B1.
+        /// </summary>
+        public const string Members = "insert into tc_customer values ('C1','V1',1,1,'0001','2099-12-31 23:59:59'),('C2','V2',2,0,'0002','2099-12-31 23:59:59');"
+            + "insert into tc_vip values (1,'Gold',1000),(2,'Silver',500);"
+            + "insert into tc_custlevelbrand values (1,'B1',0.9,0.5);";
+
+        /// <summary>
+        /// A temporary promotion of an item in store S01.
+        /// </summary>
+        public static string Promo(int flowno, string sku, int exetype, double execontent, int novipdisc = 0,
+            string begin = Begin, string end = End)
+        {
+            return "insert into TDefPosDisSku values (" + flowno + ",'Promo " + flowno + "','" + begin + "','" + end + "',"
+                + exetype + "," + execontent + "," + novipdisc + ",'S01','" + sku + "')";
+        }
+
+        /// <summary>
+        /// Sale lines at list price, one of each code, with the given prices.
+        /// </summary>
+        public static td_saled_dtData Lines(string skus, params double[] prices)
+        {
+            td_saled_dtData data = new td_saled_dtData();
+            DataTable table = data.Tables["td_saled_dt"];
+            string[] codes = skus.Split(' ');
+            for (int i = 0; i < codes.Length; i++)
+                table.Rows.Add(null, i, codes[i], 1, prices[i], prices[i], prices[i], 1, "Sam");
+            return data;
+        }
+
+        /// <summary>
+        /// The live line of a code.
+        /// </summary>
+        public static DataRow Line(DataSet data, string sku)
+        {
+            foreach (DataRow row in data.Tables["td_saled_dt"].Rows)
+                if (row.RowState != DataRowState.Deleted && row["sku"].ToString() == sku)
+                    return row;
+            return null;
+        }
+
+        public static double Fprice(DataSet data, string sku)
+        {
+            return double.Parse(Line(data, sku)["fprice"].ToString());
         }
 
         public static string Rule(int id, int distype, int exestyle, string execontent, string skucondition,
