@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Mono.Data.Sqlite;
 using pos.ClientDataModel;
@@ -121,20 +122,44 @@ namespace pos.ClientEntity.Tests
         /// </summary>
         public static Timer Answer<T>(Action<T> answer) where T : Form
         {
+            return Answer(form => form is T, form => answer((T)form));
+        }
+
+        /// <summary>
+        /// Starts a timer that closes the next message box.
+        /// </summary>
+        public static Timer CloseMessage()
+        {
+            return Answer(form => form.GetType().Name == "MessageBoxForm", form => form.Close());
+        }
+
+        private static Timer Answer(Predicate<Form> match, Action<Form> answer)
+        {
             Timer timer = new Timer();
             timer.Interval = 50;
             timer.Tick += delegate
             {
                 foreach (Form form in Application.OpenForms)
-                    if (form is T && form.Visible)
+                    if (match(form) && form.Visible)
                     {
                         timer.Stop();
-                        answer((T)form);
+                        answer(form);
                         return;
                     }
             };
             timer.Start();
             return timer;
+        }
+
+        /// <summary>
+        /// Types a code into the exchange dialog and presses Enter.
+        /// </summary>
+        public static void Type(Form form, string code)
+        {
+            TextBox box = (TextBox)form.Controls.Find("tbSku", true)[0];
+            box.Text = code;
+            typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(box, new object[] { new KeyPressEventArgs('\r') });
         }
 
         public static void Press(Form form, string button)
