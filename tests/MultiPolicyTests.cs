@@ -102,13 +102,14 @@ namespace pos.ClientEntity.Tests
             MPolicyRecInfo[] kept = null;
             TestDb.Answer<MPChooseForm>(form =>
             {
+                ((DataGrid)form.Controls.Find("policyGrid", true)[0]).CurrentRowIndex = 1;
                 TestDb.Press(form, "btnOk");
                 kept = form.RetValidMps;
             });
             DataSet data = Calc("S01", TestDb.Lines("A1 B1 C1", 100, 100, 100));
             Assert.Single(kept);
-            Assert.Equal("1", kept[0].MPId);
-            Assert.Equal(90, TestDb.Fprice(data, "A1"));
+            Assert.Equal("2", kept[0].MPId);
+            Assert.Equal(80, TestDb.Fprice(data, "A1"));
             Assert.Equal(50, TestDb.Fprice(data, "B1"));
             Assert.Equal(40, TestDb.Fprice(data, "C1"));
         }

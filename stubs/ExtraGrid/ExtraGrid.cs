@@ -1,6 +1,8 @@
 // Stand-in for burgeon.WinControls.ExtraGrid, a grid control from outside this project that
 // can't be had: a DataGrid with only the members that the choice dialogs call.
+using System.ComponentModel;
 using System.Data;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace burgeon.WinControls
@@ -58,6 +60,19 @@ namespace burgeon.WinControls
             base.TableStyles.Clear();
             base.TableStyles.Add(_curTableStyle);
             this.DataSource = view;
+            view.ListChanged -= OnViewListChanged;
+            view.ListChanged += OnViewListChanged;
+        }
+
+        /// <summary>
+        /// Mono's DataGrid fails inside its CurrentCell setter when the first row comes into an empty
+        /// bound view, and then ignores every later CurrentCell: that state is cleared here.
+        /// </summary>
+        private void OnViewListChanged(object sender, ListChangedEventArgs e)
+        {
+            FieldInfo setting = typeof(DataGrid).GetField("setting_current_cell", BindingFlags.NonPublic | BindingFlags.Instance);
+            if (setting != null)
+                setting.SetValue(this, false);
         }
 
         /// <summary>
