@@ -43,7 +43,7 @@ namespace pos.ClientEntity.Tests
                 TestDb.Item("C1", "ST3", 30),
                 Combination(1, 1, "0.9", Shirts, "Q"),
                 Combination(2, 2, "240", "td_saled_dt.amount >= 300 and tc_style.style = 'ST1'", "S"),
-                Combination(3, 3, "35", "td_saled_dt.amount >= 200,td_saled_dt.amount < 500 and tc_style.style = 'ST1'", "R"),
+                Combination(3, 3, "35", "td_saled_dt.amount >= 200?td_saled_dt.amount < 500 and tc_style.style = 'ST1'", "R"),
                 Combination(4, 1, "0.5", "td_saled_dt.amount >= 301 and tc_style.style = 'ST1'", "R"),
                 Combination(5, 4, "select 50 from tc_sku where tc_sku.style='ST3'", Shirts, "S01"));
 
