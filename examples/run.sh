@@ -4,5 +4,6 @@ set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
 dotnet build "$here/Sale/Sale.csproj" -nologo -v q >/dev/null
 out="$here/Sale/bin/Debug/net48"
-[ -f "$out/pos.db" ] || cat "$out/schema.sql" "$here/Sale/sample.sql" | sqlite3 "$out/pos.db"
-xvfb-run -a mono "$out/Sale.exe" "$@"
+cd "$out"
+[ -f pos.db ] || cat schema.sql "$here/Sale/sample.sql" | sqlite3 pos.db
+xvfb-run -a mono Sale.exe "$@"

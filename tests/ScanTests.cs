@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Windows.Forms;
 using pos.ClientEntity.SinglePolicy;
 using Xunit;
@@ -60,6 +62,15 @@ namespace pos.ClientEntity.Tests
             Assert.False(unknown.IsQueryDbError);
             Assert.Null(unknown.SkuNewRow);
             Assert.False(unknown.ExecuteAddSinglePolicy());
+
+            // a failed query is a query error, and goes into the log beside the program
+            string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "error.log");
+            if (File.Exists(log)) File.Delete(log);
+            TestDb.Exec("drop table tc_style");
+            InputSku failed = new InputSku("S01", "A1", false, "", 0);
+            Assert.True(failed.IsQueryDbError);
+            Assert.False(failed.ExecuteSinglePolicy(false));
+            Assert.Contains("no such table: tc_style", File.ReadAllText(log));
         }
 
         [Fact]
@@ -133,6 +144,13 @@ namespace pos.ClientEntity.Tests
             Assert.Equal(100, Scan("A2").NewPrice);
             Assert.False(Scan("A2").HasSinglePolciy);
             Assert.Equal(100, Scan("A4").NewPrice);
+
+            item = new InputSku("S01", "A1", false, "", 0);
+            item.ExecuteAddSinglePolicy("2026-06-01 10:00:00");
+            Assert.True(item.ExecuteSinglePolicy(false, "2026-06-01 10:00:00"));
+            Assert.Equal(64, item.NewPrice, 6);
+            item.ExecuteSinglePolicy(false, "1999-06-01 10:00:00");
+            Assert.Equal(80, item.NewPrice);
 
             ChooseSecondRow();
             Assert.Equal(75, Scan("A3").NewPrice);

@@ -5,7 +5,7 @@ namespace pos.ClientDataModel
 	/// </summary>
 	public class tc_skuData : PosDataSet
 	{
-		public static readonly string[] SkuColumns = { "sku", "style", "clr", "size", "ClrName", "SizeName", "skuout", "style_name", "attrib1", "attrib2", "attrib3", "attrib4", "attrib5", "attrib6", "attrib7", "attrib8", "attrib9", "attrib10", "attrib11", "attrib12", "attrib13", "attrib14", "attrib15", "attrib16", "attrib17", "attrib18", "attrib19", "attrib20" };
+		private static readonly string[] SkuColumns = { "sku", "style", "clr", "size", "ClrName", "SizeName", "skuout", "style_name", "attrib1", "attrib2", "attrib3", "attrib4", "attrib5", "attrib6", "attrib7", "attrib8", "attrib9", "attrib10", "attrib11", "attrib12", "attrib13", "attrib14", "attrib15", "attrib16", "attrib17", "attrib18", "attrib19", "attrib20" };
 
 		public tc_skuData()
 		{

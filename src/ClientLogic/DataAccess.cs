@@ -43,17 +43,33 @@ namespace pos.ClientLogic
 		}
 
 		/// <summary>
-		/// 把查询结果加入 ds 的 table 表；查询出错时记录日志并返回 null
+		/// 执行查询并由 read 读取结果；出错时记录日志并返回 failed
 		/// </summary>
-		protected static T Fill<T>(T ds, string table, string sql, params object[] values) where T : DataSet
+		private static T Run<T>(string sql, object[] values, Func<SqliteCommand, T> read, T failed)
 		{
 			try
 			{
-				if (ds.Tables[table] == null)
-					ds.Tables.Add(table);
-				DataTable dt = ds.Tables[table];
 				using (SqliteConnection conn = Open())
 				using (SqliteCommand cmd = MakeCommand(conn, sql, values))
+					return read(cmd);
+			}
+			catch (Exception ex)
+			{
+				ClientLogManager.WriteError(ex);
+				return failed;
+			}
+		}
+
+		/// <summary>
+		/// 把查询结果加入 ds 的 table 表；查询出错时返回 null
+		/// </summary>
+		protected static T Fill<T>(T ds, string table, string sql, params object[] values) where T : DataSet
+		{
+			if (ds.Tables[table] == null)
+				ds.Tables.Add(table);
+			DataTable dt = ds.Tables[table];
+			return Run(sql, values, cmd =>
+			{
 				using (SqliteDataReader reader = cmd.ExecuteReader())
 				{
 					while (reader.Read())
@@ -70,12 +86,7 @@ namespace pos.ClientLogic
 				}
 				dt.AcceptChanges();
 				return ds;
-			}
-			catch (Exception ex)
-			{
-				ClientLogManager.WriteError(ex);
-				return null;
-			}
+			}, null);
 		}
 
 		/// <summary>
@@ -83,20 +94,11 @@ namespace pos.ClientLogic
 		/// </summary>
 		protected static object Scalar(string sql, params object[] values)
 		{
-			try
+			return Run(sql, values, cmd =>
 			{
-				using (SqliteConnection conn = Open())
-				using (SqliteCommand cmd = MakeCommand(conn, sql, values))
-				{
-					object value = cmd.ExecuteScalar();
-					return value == DBNull.Value ? null : value;
-				}
-			}
-			catch (Exception ex)
-			{
-				ClientLogManager.WriteError(ex);
-				return null;
-			}
+				object value = cmd.ExecuteScalar();
+				return value == DBNull.Value ? null : value;
+			}, null);
 		}
 
 		/// <summary>
@@ -104,18 +106,11 @@ namespace pos.ClientLogic
 		/// </summary>
 		protected static bool HasRow(string sql, params object[] values)
 		{
-			try
+			return Run(sql, values, cmd =>
 			{
-				using (SqliteConnection conn = Open())
-				using (SqliteCommand cmd = MakeCommand(conn, sql, values))
 				using (SqliteDataReader reader = cmd.ExecuteReader())
 					return reader.Read();
-			}
-			catch (Exception ex)
-			{
-				ClientLogManager.WriteError(ex);
-				return false;
-			}
+			}, false);
 		}
 
 		/// <summary>
