@@ -175,6 +175,12 @@ namespace pos.ClientEntity.Tests
             InputSku item = Scan("A1", "C1");
             Assert.Equal(90, item.NewPrice, 6);
             Assert.Equal(0.9, item.comtactful);
+            // a recalled bill keeps its price, and no member rate passes on to the combination rules
+            item = new InputSku("S01", "A1", true, "C1", 0);
+            item.ExecuteAddSinglePolicy();
+            item.ExecuteSinglePolicy(true);
+            Assert.Equal(100, item.NewPrice);
+            Assert.Equal(1, item.comtactful);
             Assert.Equal(40, Scan("A2", "C1").NewPrice, 4);
             Assert.Equal(70, Scan("A3", "C1").NewPrice, 6);
             // rule 3 is for type 2 only: C1 gets rule 4, C2 (no rates for the brand) gets rule 3
