@@ -1,3 +1,5 @@
+using System.Data;
+
 namespace pos.ClientDataModel
 {
 	/// <summary>
@@ -10,9 +12,9 @@ namespace pos.ClientDataModel
 		public tc_skuData()
 		{
 			AddTable("tc_sku", SkuColumns);
-			AddTable("tableFullSku", SkuColumns);
+			DataTable fullSku = AddTable("tableFullSku", SkuColumns);
 			foreach (string column in new string[] { "fprice", "fob", "convip", "pot" })
-				this.Tables["tableFullSku"].Columns.Add(column);
+				fullSku.Columns.Add(column);
 		}
 	}
 }
