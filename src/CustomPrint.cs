@@ -16,13 +16,15 @@ namespace pos.ClientEntity
         {
             try
             {
-                Process p1 = new Process();
-                ProcessStartInfo info = new ProcessStartInfo(filename, args);
-                p1.StartInfo = info;
-                // Without the shell the file name must point to an executable, not a document.
-                p1.StartInfo.UseShellExecute = false;
-                p1.Start();
-                return true;
+                using (Process p1 = new Process())
+                {
+                    ProcessStartInfo info = new ProcessStartInfo(filename, args);
+                    p1.StartInfo = info;
+                    // Without the shell the file name must point to an executable, not a document.
+                    p1.StartInfo.UseShellExecute = false;
+                    p1.Start();
+                    return true;
+                }
             }
             catch (Exception ex)
             {

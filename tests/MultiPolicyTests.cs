@@ -75,6 +75,13 @@ namespace pos.ClientEntity.Tests
             Assert.Equal(50.0, added["fprice"]);
             Assert.Equal("换货", added["MyStatusText"]);
             Assert.Equal(3, data.Tables[0].Rows.Count);
+
+            // a failed rule query leaves the lines as they are
+            TestDb.Exec("drop table tc_posdiscount");
+            NormalMultiPolciy failed = new NormalMultiPolciy("S01", TestDb.Lines("A1", 100));
+            failed.CalcNewPrice();
+            Assert.True(failed.IsQueryError);
+            Assert.Equal(100, TestDb.Fprice(failed.SkuData, "A1"));
         }
 
         [Fact]
@@ -112,6 +119,13 @@ namespace pos.ClientEntity.Tests
             Assert.Equal(80, TestDb.Fprice(data, "A1"));
             Assert.Equal(50, TestDb.Fprice(data, "B1"));
             Assert.Equal(40, TestDb.Fprice(data, "C1"));
+
+            TestDb.Answer<MPChooseForm>(form => TestDb.Press(form, "btnOk"));
+            NormalMultiPolciy scaled = new NormalMultiPolciy("S01", TestDb.Lines("A1 B1 C1", 100, 100, 100));
+            scaled.CalcNewPrice(1);
+            Assert.Equal(90, TestDb.Fprice(scaled.SkuData, "A1"));
+            Assert.Equal(50, TestDb.Fprice(scaled.SkuData, "B1"));
+            Assert.Equal(40, TestDb.Fprice(scaled.SkuData, "C1"));
         }
 
         [Fact]
@@ -127,13 +141,18 @@ namespace pos.ClientEntity.Tests
             Assert.Equal(45, (double)TestDb.Line(policy.SkuData, "A1")["amount"], 6);
             Assert.Equal(80, TestDb.Fprice(policy.SkuData, "B1"));
 
+            DialogResult afterNo = DialogResult.Cancel;
             TestDb.Answer<MdicountForm>(form =>
             {
+                TestDb.CloseMessage();
+                TestDb.Press(form, "btnCancel");
+                afterNo = form.DialogResult;
                 ((DataGrid)form.Controls.Find("skuGrid", true)[0]).CurrentRowIndex = 1;
                 TestDb.Press(form, "btnOk");
             });
             policy = new NormalMultiPolciy("S01", TestDb.Lines("A1", 100));
             policy.CalcNewPrice("2");
+            Assert.Equal(DialogResult.None, afterNo);
             Assert.Equal(25, TestDb.Fprice(policy.SkuData, "A1"));
         }
 
@@ -157,8 +176,21 @@ namespace pos.ClientEntity.Tests
 
             SortedList extensions = new SortedList();
             extensions.Add("a", 3);
-            Assert.Equal("C1", new CheckSkuExtInfo("C1-XL", false, 0, extensions).SkuText);
+            CheckSkuExtInfo extended = new CheckSkuExtInfo("C1-XL", false, 0, extensions);
+            Assert.Equal("C1", extended.SkuText);
+            Assert.True(extended.IsSkuExist);
             Assert.Equal("C1-XL", new CheckSkuExtInfo("C1-XL", false, 0, null).SkuText);
+            Assert.True(new CheckSkuExtInfo("C1", false, 0, null).IsSkuExist);
+            Assert.True(new CheckSkuOutInfo("XC1", true, 0, null).IsSkuOutExist);
+            Assert.False(new CheckSkuOutInfo("Z9", true, 0, null).IsSkuOutExist);
+
+            // with alternatives joined by '|' the line takes the price of the one that holds
+            form = new SkuChangeForMPForm(TestDb.Lines("A1", 100), "S01",
+                "select 40 from tc_sku where tc_sku.style='ST4'|select 50 from tc_sku where tc_sku.style='ST3'", 0, "Exchange", false, 0, null);
+            Exchange("C1");
+            Assert.Equal(DialogResult.OK, form.ShowDialog());
+            Assert.Equal(50.0, TestDb.Line(form.RetData, "C1")["fprice"]);
+            Assert.Equal(50.0, TestDb.Line(form.RetData, "C1")["amount"]);
         }
 
         [Fact]

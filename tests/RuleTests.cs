@@ -77,7 +77,10 @@ namespace pos.ClientEntity.Tests
         public void AmountRangesDecideWhetherACombinationRuleHolds()
         {
             TestDb.Reset(TestDb.Item("A1", "ST1", 100), TestDb.Item("A2", "ST1", 200), TestDb.Item("A3", "ST1", 300),
-                TestDb.Rule(1, 2, 1, "0.5", "td_saled_dt.amount >= 200?td_saled_dt.amount < 500 and tc_style.style = 'ST1'", "", 0, "S01"));
+                TestDb.Rule(1, 2, 1, "0.5", "td_saled_dt.amount >= 200?td_saled_dt.amount < 500 and tc_style.style = 'ST1'", "", 0, "S01"),
+                TestDb.Rule(2, 2, 1, "0.5", "td_saled_dt.amount <> 100?td_saled_dt.amount <> 200 and tc_style.style = 'ST1'", "", 0, "NE"),
+                TestDb.Rule(3, 2, 1, "0.5", "td_saled_dt.amount >= 200?td_saled_dt.amount <> 250 and tc_style.style = 'ST1'", "", 0, "GE"),
+                TestDb.Rule(4, 2, 1, "0.5", "td_saled_dt.amount <= 500?td_saled_dt.amount <> 250 and tc_style.style = 'ST1'", "", 0, "LE"));
 
             NormalMultiPolciy inside = new NormalMultiPolciy("S01", TestDb.Lines("A1 A2", 100, 200));
             inside.CalcNewPrice();
@@ -88,15 +91,27 @@ namespace pos.ClientEntity.Tests
             NormalMultiPolciy above = new NormalMultiPolciy("S01", TestDb.Lines("A1 A2 A3", 100, 200, 300));
             above.CalcNewPrice();
             Assert.Equal(100, TestDb.Fprice(above.SkuData, "A1"));
+
+            // a not-equal bound holds for any other amount and fails on its own value
+            foreach (string store in new[] { "NE", "GE", "LE" })
+            {
+                NormalMultiPolciy other = new NormalMultiPolciy(store, TestDb.Lines("A3", 300));
+                other.CalcNewPrice();
+                Assert.Equal(150, TestDb.Fprice(other.SkuData, "A3"));
+            }
+            NormalMultiPolciy excluded = new NormalMultiPolciy("NE", TestDb.Lines("A2", 200));
+            excluded.CalcNewPrice();
+            Assert.Equal(200, TestDb.Fprice(excluded.SkuData, "A2"));
         }
 
         [Fact]
         public void AmountsAreSpreadOverLinesWithTheRemainderOnTheLast()
         {
             DataSet lines = TestDb.Lines("A1 A2 A3", 100, 100, 100);
-            Assert.False(TotalPolicyHelper.ExecutePolicyContent_MinusAmount(10, lines.Tables[0], 0));
+            ArrayList all = new ArrayList(new[] { "0", "1", "2" });
+            Assert.False(TotalPolicyHelper.ExecutePolicyContent_MinusAmount(10, lines.Tables[0], 0, all));
             Assert.Equal(100, TestDb.Fprice(lines, "A1"));
-            Assert.True(TotalPolicyHelper.ExecutePolicyContent_MinusAmount(10, lines.Tables[0], 300));
+            Assert.True(TotalPolicyHelper.ExecutePolicyContent_MinusAmount(10, lines.Tables[0], 300, all));
             Assert.Equal(97, TestDb.Fprice(lines, "A1"));
             Assert.Equal(97, TestDb.Fprice(lines, "A2"));
             Assert.Equal(96, TestDb.Fprice(lines, "A3"));
@@ -111,20 +126,32 @@ namespace pos.ClientEntity.Tests
             // single-item mode leaves out lines already discounted
             lines = TestDb.Lines("A1 A2 A3", 100, 100, 100);
             TestDb.Line(lines, "A2")["fprice"] = 90;
-            ArrayList all = new ArrayList(new[] { "0", "1", "2" });
             Assert.True(MultiPolicyHelper.ExecutePolicyContent_MinusAmount(20, all, lines.Tables[0], 200, false));
             Assert.Equal(90, TestDb.Fprice(lines, "A1"));
             Assert.Equal(90, TestDb.Fprice(lines, "A2"));
             Assert.Equal(90, TestDb.Fprice(lines, "A3"));
             Assert.False(MultiPolicyHelper.ExecutePolicyContent_MinusAmount(20, all, lines.Tables[0], 0, true));
+            // with a line left out, the last line changed still takes the remainder
+            lines = TestDb.Lines("A1 A2 A3", 100, 100, 100);
+            TestDb.Line(lines, "A2")["fprice"] = 90;
+            Assert.True(MultiPolicyHelper.ExecutePolicyContent_MinusAmount(25, all, lines.Tables[0], 200, false));
+            Assert.Equal(88, TestDb.Fprice(lines, "A1"));
+            Assert.Equal(87, TestDb.Fprice(lines, "A3"));
+            lines = TestDb.Lines("A1 A2 A3", 100, 100, 100);
+            TestDb.Line(lines, "A2")["fprice"] = 90;
+            Assert.True(MultiPolicyHelper.ExecutePolicyContent_SpecialAmount(175, all, lines.Tables[0], false));
+            Assert.Equal(87, TestDb.Fprice(lines, "A3"));
 
             lines = TestDb.Lines("A1 A2", 100, 200);
             Assert.True(MultiPolicyHelper.ExecutePolicyContent_SpecialAmount(200, new ArrayList(new[] { "0", "1" }), lines.Tables[0], true));
             Assert.Equal(67, TestDb.Fprice(lines, "A1"));
             Assert.Equal(133, TestDb.Fprice(lines, "A2"));
-            Assert.True(TotalPolicyHelper.ExecutePolicyContent_SpecialAmount(100, lines.Tables[0], 200));
+            Assert.True(TotalPolicyHelper.ExecutePolicyContent_SpecialAmount(100, lines.Tables[0], 200, new ArrayList(new[] { "0", "1" })));
             Assert.Equal(34, TestDb.Fprice(lines, "A1"));
             Assert.Equal(66, TestDb.Fprice(lines, "A2"));
+            Assert.True(TotalPolicyHelper.ExecutePolicyContent_MinusAmount(6, lines.Tables[0], 66, new ArrayList(new[] { "1" })));
+            Assert.Equal(34, TestDb.Fprice(lines, "A1"));
+            Assert.Equal(60, TestDb.Fprice(lines, "A2"));
         }
 
         [Fact]

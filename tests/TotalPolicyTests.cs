@@ -33,7 +33,9 @@ namespace pos.ClientEntity.Tests
                 Bill(3, 2, "240", "td_saled.t_amount >= 300 and td_saled.t_qty = 2", "S"),
                 Bill(4, 3, "35", "td_saled.t_amount > 250", "R"),
                 Bill(5, 1, "0.5", "td_saled.t_qty >= 1 and td_saled_dt.ifdiscount = 0", "D"),
-                Bill(6, 4, "select 50 from tc_sku where tc_sku.style='ST3'", "td_saled.t_qty >= 1", "S01"));
+                Bill(6, 4, "select 50 from tc_sku where tc_sku.style='ST3'", "td_saled.t_qty >= 1", "S01"),
+                Bill(7, 3, "30", "td_saled.t_qty >= 1 and td_saled_dt.ifdiscount = 0", "E"),
+                Bill(8, 2, "60", "td_saled.t_qty >= 1 and td_saled_dt.ifdiscount = 0", "E2"));
 
             DataSet data = Calc("Q", TestDb.Lines("A1 A2", 100, 200));
             Assert.Equal(90, TestDb.Fprice(data, "A1"), 6);
@@ -56,6 +58,13 @@ namespace pos.ClientEntity.Tests
             TestDb.Line(lines, "A2")["discount"] = 0.8;
             data = Calc("D", lines);
             Assert.Equal(50, TestDb.Fprice(data, "A1"));
+            Assert.Equal(200, TestDb.Fprice(data, "A2"));
+            data = Calc("E", lines);
+            Assert.Equal(70, TestDb.Fprice(data, "A1"));
+            Assert.Equal(200, TestDb.Fprice(data, "A2"));
+            data = Calc("E2", lines);
+            Assert.Equal(60, TestDb.Fprice(data, "A1"));
+            Assert.Equal(200, TestDb.Fprice(data, "A2"));
             TestDb.Line(lines, "A1")["discount"] = 0.8;
             Assert.Equal(100, TestDb.Fprice(Calc("D", lines), "A1"));
 
@@ -74,13 +83,18 @@ namespace pos.ClientEntity.Tests
             TestDb.Reset(TestDb.Members, Bill(1, 1, "0.9", "td_saled.t_qty >= 1", "S01"),
                 Bill(2, 2, "50", "td_saled.t_amount >= 100", "S01", "select 1 from tc_customer where disc_type=1"));
 
-            // without a card the member condition is not checked
+            // without a card the member condition is not checked; cancel answered No keeps the choice open
+            DialogResult afterNo = DialogResult.Cancel;
             TestDb.Answer<TPChooseForm>(form =>
             {
+                TestDb.CloseMessage();
+                TestDb.Press(form, "btnCancel");
+                afterNo = form.DialogResult;
                 ((DataGrid)form.Controls.Find("policyGrid", true)[0]).CurrentRowIndex = 1;
                 TestDb.Press(form, "btnOK");
             });
             Assert.Equal(50, TestDb.Fprice(Calc("S01", TestDb.Lines("A1", 100)), "A1"));
+            Assert.Equal(DialogResult.None, afterNo);
 
             VipTotalPolicy silver = new VipTotalPolicy("S01", TestDb.Lines("A1", 100), "C2");
             silver.CalcNewPrice();

@@ -94,7 +94,7 @@ namespace pos.ClientEntity.AddSinglePolicy
 			{
 				// Several valid promotions: the cashier picks one. Cancel, or a selection that is
 				// not valid, keeps the original price with no member discount applied.
-				SPChooseForm spform = new SPChooseForm(dtdiss, 1);
+				using (SPChooseForm spform = new SPChooseForm(dtdiss, 1))
 				if (spform.ShowDialog() == DialogResult.OK && spform.SelectedValid)
 				{
 					double tempPrice = this.CalcNewPrice(spform.SelectedRow, skuText, oldPrice, vtypeinfo);
@@ -123,7 +123,7 @@ namespace pos.ClientEntity.AddSinglePolicy
 				return this.CalcNewPrice(dtdiss.Rows[0], skuText,  oldPrice, vtypeinfo);
 			else
 			{
-				SPChooseForm spform = new SPChooseForm(dtdiss, 1);
+				using (SPChooseForm spform = new SPChooseForm(dtdiss, 1))
 				if (spform.ShowDialog() == DialogResult.OK && spform.SelectedValid)
 				{
 					double tempPrice = this.CalcNewPrice(spform.SelectedRow, skuText, oldPrice, vtypeinfo);
@@ -146,7 +146,7 @@ namespace pos.ClientEntity.AddSinglePolicy
 			// Row values are parsed from text; a missing or non-numeric field throws here.
 			int int_novipdisc = int.Parse(row["novipdisc"].ToString());
 			int int_exetype = int.Parse(row["exetype"].ToString());
-			float flt_exetype = float.Parse(row["execontent"].ToString());
+			double flt_exetype = double.Parse(row["execontent"].ToString());
 
 			// exetype 1 multiplies by execontent (0.8 turns 100 into 80), 2 sets a fixed price, 3
 			// subtracts an amount (100 minus 15 is 85). Any other type leaves the price unchanged.

@@ -54,6 +54,7 @@ namespace pos.ClientEntity.MultiPolicy
 						if(_tempSku.Length >0)
 						{
 							this._skuText = _tempSku;
+							this._isExist = true;
 							break;
 						}
 					}
@@ -80,6 +81,8 @@ namespace pos.ClientEntity.MultiPolicy
 						ClientConfig.ClientLogManager.WriteError(e);
 					}
 				}
+				else
+					this._isExist = true;
 			}
 		}
 

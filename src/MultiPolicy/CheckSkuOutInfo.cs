@@ -49,6 +49,7 @@ namespace pos.ClientEntity.MultiPolicy
 			else if (this._skudata.Tables["tc_sku"].Rows.Count != 0)
 			{
 				this._skuOutText = this._skudata.Tables["tc_sku"].Rows[0]["sku"].ToString();
+				this._isExist = true;
 			}
 		}
 

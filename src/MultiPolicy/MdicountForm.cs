@@ -178,9 +178,12 @@ namespace pos.ClientEntity.MultiPolicy
 
 		private void btnCancel_Click(object sender, System.EventArgs e)
 		{
-			// Button2 ("No") is the default, so pressing Enter does not close the dialog.
+			// Button2 ("No") is the default, so pressing Enter does not close the dialog; "No" clears
+			// the Cancel result that btnCancel carries, so the dialog stays open.
 			if (MessageBox.Show("如果退出，此零售单将不执行任何销售策略。确定退出？", "提示", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Information, System.Windows.Forms.MessageBoxDefaultButton.Button2 ) == DialogResult.Yes)
 				this.Close();	
+			else
+				this.DialogResult = DialogResult.None;
 		}
 		//初始化表格
 		private void MyInitGrid()

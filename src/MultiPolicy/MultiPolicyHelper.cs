@@ -60,6 +60,7 @@ namespace pos.ClientEntity.MultiPolicy
         {
         double policyprice;
         int  count2 ,tmpNum , p;
+        DataRow lastrow = null;
             // This guards the division by totalskuamount below, which is expected to be the summed
             // amount of the same matching rows.
             if (totalskuamount == 0)
@@ -83,8 +84,8 @@ namespace pos.ClientEntity.MultiPolicy
                             if (_IsMultiPolicy) //多品
                             {
                                 // The remainder goes to the line reached when p equals count2 - 1.
-                                // If fewer lines match than skual holds, no line takes it and part
-                                // of exeContent is never subtracted.
+                                // If fewer lines match than skual holds, the last line changed
+                                // takes it after the loop.
                                 if (p != count2 - 1)
                                 {
                                     // Each share is truncated to a whole number and tallied in
@@ -103,6 +104,7 @@ namespace pos.ClientEntity.MultiPolicy
                                     row["amount"] = double.Parse(row["amount"].ToString()) - (exeContent - tmpNum);
                                 }
                                 SetSkuRowAmount(row);  
+                                lastrow = row;
                                 p++;
                                 // Only the first live row matching each sku is changed, and then
                                 // the scan moves to the next sku.
@@ -126,6 +128,7 @@ namespace pos.ClientEntity.MultiPolicy
                                         row["amount"] = double.Parse(row["amount"].ToString()) - (exeContent - tmpNum);
                                     }
                                     SetSkuRowAmount(row);
+                                    lastrow = row;
                                     p++;
                                     break;
                                 }
@@ -134,6 +137,11 @@ namespace pos.ClientEntity.MultiPolicy
                         }
                     }
                 }
+            }
+            if (p < count2 && lastrow != null)
+            {
+                lastrow["amount"] = double.Parse(lastrow["amount"].ToString()) - (exeContent - tmpNum);
+                SetSkuRowAmount(lastrow);
             }
             return true;
         }
@@ -189,6 +197,8 @@ namespace pos.ClientEntity.MultiPolicy
             // target. For example, lines summing to 300 with a target of 250 give 50 to spread.
             exeContent1 = totalskuamount1 - exeContent;
             double policydebt = 0;
+            // The last eligible line found above takes the remainder.
+            tmpNum1 = count1;
             count1 = 0;
 
             for (i = 0; i < count2; i++)
@@ -208,7 +218,7 @@ namespace pos.ClientEntity.MultiPolicy
                         {
                             if (_IsMultiPolicy)//多品
                             {
-                                if (count1 != count2 - 1)
+                                if (count1 != tmpNum1 - 1)
                                 {
                                     // Each share is truncated and tallied in policydebt, and the
                                     // last line takes exeContent1 - policydebt. If every line is
@@ -230,7 +240,7 @@ namespace pos.ClientEntity.MultiPolicy
                             {
                                 if( double.Parse ( row["fprice"].ToString())== double.Parse ( row["price"].ToString ()))//原价
                                 {
-                                    if (count1 != count2 - 1)
+                                    if (count1 != tmpNum1 - 1)
                                     {
                                         policyprice = (int)(double.Parse(row["amount"].ToString()) * exeContent1 / totalskuamount1);
                                        row["amount"] =double.Parse ( row["amount"].ToString()) - policyprice;

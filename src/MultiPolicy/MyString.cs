@@ -68,14 +68,14 @@ namespace pos.ClientEntity.MultiPolicy
             for (int i = 0; i < formatarray.Length; i++)
             {
                 // All spaces are removed by joining the pieces. Spaces are then put back only
-                // around findString, "not" and "[in]", and "?" becomes a comma.
-                formatstring += formatarray[i].ToString();
+                // around findString, the word "not" and "[in]", and "?" becomes a comma.
+                formatstring += formatarray[i] == "not" ? "[not]" : formatarray[i].ToString();
                 formatstring = formatstring.Trim();
             }
             
             targetstring = formatstring.Replace(findString, " " + findString + " ");
 
-            targetstring = targetstring.Replace("not", " not ");
+            targetstring = targetstring.Replace("[not]", " not ");
 
             targetstring = targetstring.Replace("[in]", " in ");
 

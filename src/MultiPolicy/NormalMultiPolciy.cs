@@ -660,11 +660,10 @@ namespace pos.ClientEntity.MultiPolicy
                                                 {
                                                     if (skuamount < 0.00001) { mrecone.IsMPValid = false; continue; }
                                                     // A second check on the same value before the main
-                                                    // test. Its effect is that only an amount equal to
-                                                    // one of the two values passes this check.
-                                                    if (skuamount != subitem.AmountValue && skuamount != subitem.AmountValue1) { mrecone.IsMPValid = false; continue; }    // 销售数完全一样，则可以问题     因为数量为浮点型。注意。
+                                                    // test: an amount equal to either value fails.
+                                                    if (skuamount == subitem.AmountValue || skuamount == subitem.AmountValue1) { mrecone.IsMPValid = false; continue; }    // 销售数完全一样，则可以问题     因为数量为浮点型。注意。
 
-                                                    if (skuamount < subitem.AmountValue && skuamount != subitem.AmountValue1)
+                                                    if (skuamount != subitem.AmountValue && skuamount != subitem.AmountValue1)
                                                         mrecone.IsMPValid &= b0;
                                                     else
                                                     {
@@ -746,10 +745,8 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.NotEqual://!=
                                                 {
                                                     if (skuamount < 0.00001) { mrecone.IsMPValid = false; continue; }
-                                                    // This check returns false for every amount the
-                                                    // following test would accept, so that test only
-                                                    // ever reaches its else branch.
-                                                    if (skuamount >= subitem.AmountValue && skuamount != subitem.AmountValue1)
+                                                    // An amount equal to the excluded value fails.
+                                                    if (skuamount == subitem.AmountValue1)
                                                     { mrecone.IsMPValid = false; continue; }
                                                     if (skuamount >= subitem.AmountValue && skuamount != subitem.AmountValue1)
                                                         mrecone.IsMPValid &= b0;
@@ -831,7 +828,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.NotEqual://!=
                                                 {
                                                     if (skuamount < 0.00001) { mrecone.IsMPValid = false; continue; }
-                                                    if (skuamount <= subitem.AmountValue && skuamount != subitem.AmountValue1)
+                                                    if (skuamount == subitem.AmountValue1)
                                                     { mrecone.IsMPValid = false; continue; }
                                                     if (skuamount <= subitem.AmountValue && skuamount != subitem.AmountValue1)
                                                         mrecone.IsMPValid &= b0;
@@ -935,8 +932,7 @@ namespace pos.ClientEntity.MultiPolicy
                 skurecs[i] = null;
                 if (drone.RowState == DataRowState.Deleted) continue;
 
-                // mps must not be null here. When GetPolicyList returns null after a query error,
-                // mps.Length throws.
+                // mps is not null here: the callers return when GetPolicyList fails.
                 for (int j = 0; j < mps.Length; j++)
                 {
                     if (mps[j] == null)
@@ -1113,6 +1109,7 @@ namespace pos.ClientEntity.MultiPolicy
         {
             //获取有效的优惠
             MPolicyRecInfo[] allmps = GetPolicyList(ishasvip);
+            if (allmps == null) return;
             //生成优惠区间的商品情况
             SkuRecInfo[] skurecs = GenSkuRecInfos(allmps);
             //2、抽取出slist里边可以合并参加的
@@ -1169,6 +1166,7 @@ namespace pos.ClientEntity.MultiPolicy
 
                     mychoose.Close();
                 }
+                mychoose.Dispose();
             }
             else
                 realmps = allmps;
@@ -1176,8 +1174,8 @@ namespace pos.ClientEntity.MultiPolicy
             // Without a policy table there are no Exestyle or Execontent values to apply, so
             // nothing runs.
             if (this.table == null) return;
-            // realmps is null when GetPolicyList failed or the cashier cancelled the choice. In
-            // both cases the slip is left unchanged.
+            // realmps is null when the cashier cancelled the choice; the slip is then left
+            // unchanged, as it is when GetPolicyList fails.
             if (realmps == null) return;
             foreach (MPolicyRecInfo tmpmpone in realmps)
             {
@@ -1284,8 +1282,8 @@ namespace pos.ClientEntity.MultiPolicy
                                     this._skuData.Clear();
                                     this._skuData = skuextchangeform.RetData.Copy();
                                     skuextchangeform.Close();
-                                    skuextchangeform.Dispose();
                                 }
+                                skuextchangeform.Dispose();
                             }
                             break;
 
@@ -1299,6 +1297,7 @@ namespace pos.ClientEntity.MultiPolicy
         {
             //获取有效的优惠
             MPolicyRecInfo[] allmps = GetPolicyList(ishasvip);
+            if (allmps == null) return;
             //生成优惠区间的商品情况
             SkuRecInfo[] skurecs = GenSkuRecInfos(allmps);
             //2、抽取出slist里边可以合并参加的
@@ -1341,6 +1340,7 @@ namespace pos.ClientEntity.MultiPolicy
                         realmps[realmps.Length - length + idx] = mychoose.RetValidMps[idx];
                     mychoose.Close();
                 }
+                mychoose.Dispose();
             }
             else
                 realmps = allmps;
@@ -1433,8 +1433,8 @@ namespace pos.ClientEntity.MultiPolicy
                                     this._skuData.Clear();
                                     this._skuData = skuextchangeform.RetData.Copy();
                                     skuextchangeform.Close();
-                                    skuextchangeform.Dispose();
                                 }
+                                skuextchangeform.Dispose();
                             }
                             break;
 
@@ -1484,7 +1484,7 @@ namespace pos.ClientEntity.MultiPolicy
                 return;
             if (dsTDefDiscount.Tables["TDefDiscount"].Rows.Count > 1)
             {
-                MdicountForm myRetForm = new MdicountForm(dsTDefDiscount);
+                using (MdicountForm myRetForm = new MdicountForm(dsTDefDiscount))
                 if (myRetForm.ShowDialog() == DialogResult.OK)
                 {
 

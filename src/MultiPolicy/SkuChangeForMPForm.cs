@@ -561,7 +561,7 @@ public SkuChangeForMPForm()
 				     		System.Data.DataRow newRow = obj.SkuNewRow ;
 
 							if (newRow!=null)
-								AddRowData(newRow, obj.OldPrice , 0 ) ;
+								AddRowData(newRow, obj.OldPrice , newprice ) ;
 							break;
 						}
 						count++; 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace pos.ClientEntity.MultiPolicy
 {
@@ -123,21 +124,21 @@ namespace pos.ClientEntity.MultiPolicy
 				 {
 					 _curop = QAOperater.NotEqual;
 					 string num = strTemp.Substring(2, (strTemp.Length - 2));
-					 _amountvalue = Double.Parse(num);
+					 _amountvalue = Double.Parse(num, CultureInfo.InvariantCulture);
 					 _iserror = false;
 				 }
 				 else if(strTemp.StartsWith(">="))
 				 {
 					 _curop = QAOperater.BigAndEqual;
 					 string num = strTemp.Substring(2, (strTemp.Length - 2));
-					 _amountvalue = Double.Parse(num);
+					 _amountvalue = Double.Parse(num, CultureInfo.InvariantCulture);
 					 _iserror = false;
 				 }
 				 else if(strTemp.StartsWith("<="))
 				 {
 					 _curop = QAOperater.SmallAndEqual;
 					 string num = strTemp.Substring(2, (strTemp.Length - 2));
-					 _amountvalue = Double.Parse(num);
+					 _amountvalue = Double.Parse(num, CultureInfo.InvariantCulture);
 					 _iserror = false;
 				 }
 				 else
@@ -150,26 +151,32 @@ namespace pos.ClientEntity.MultiPolicy
 						 _curop = QAOperater.Smaller;
 
 					 string num = strTemp.Substring(1, (strTemp.Length - 1));
-					 _amountvalue = Double.Parse(num);
+					 _amountvalue = Double.Parse(num, CultureInfo.InvariantCulture);
 					 _iserror = false;
 				 }
 
 				 if(reamounttext[1]!=string.Empty )
 				 {
-					 // The upper bound has no "<>" branch, so "<>5" here falls to "<" and fails to
-					 // parse "5" after dropping one character.
-					 if(strTemp1.StartsWith(">="))
+					 _qatext1 = reamounttext[1];
+					 if(strTemp1.StartsWith("<>"))
+					 {
+						 _curop1 = QAOperater.NotEqual;
+						 string num = strTemp1.Substring(2, (strTemp1.Length - 2));
+						 _amountvalue1 = Double.Parse(num, CultureInfo.InvariantCulture);
+						 _iserror1 = false;
+					 }
+					 else if(strTemp1.StartsWith(">="))
 					 {
 						 _curop1 = QAOperater.BigAndEqual;
 						 string num = strTemp1.Substring(2, (strTemp1.Length - 2));
-						 _amountvalue1 = Double.Parse(num);
+						 _amountvalue1 = Double.Parse(num, CultureInfo.InvariantCulture);
 						 _iserror1 = false;
 					 }
 					 else if(strTemp1.StartsWith("<="))
 					 {
 						 _curop1 = QAOperater.SmallAndEqual;
 						 string num = strTemp1.Substring(2, (strTemp1.Length - 2));
-						 _amountvalue1 = Double.Parse(num);
+						 _amountvalue1 = Double.Parse(num, CultureInfo.InvariantCulture);
 						 _iserror1 = false;
 					 }
 					 else
@@ -182,7 +189,7 @@ namespace pos.ClientEntity.MultiPolicy
 							 _curop1 = QAOperater.Smaller;
 
 						 string num = strTemp1.Substring(1, (strTemp1.Length - 1));
-						 _amountvalue1 = Double.Parse(num);
+						 _amountvalue1 = Double.Parse(num, CultureInfo.InvariantCulture);
 						 _iserror1 = false;
 					 }
 				 }

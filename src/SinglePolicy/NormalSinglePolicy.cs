@@ -107,7 +107,7 @@ namespace pos.ClientEntity.SinglePolicy
 			{
 				// With several matching rules the cashier chooses one; cancelling keeps the old
 				// price.
-				SPChooseForm dlg = new SPChooseForm(singlepolicylist);
+				using (SPChooseForm dlg = new SPChooseForm(singlepolicylist))
                 if (dlg.ShowDialog() == DialogResult.OK && dlg.SelectedValid == true)
 				{
 					double newprice = this.CalcNewPrice(dlg.SelectedRow,skuText,oldPrice);
@@ -129,7 +129,7 @@ namespace pos.ClientEntity.SinglePolicy
 				return CalcNewPrice(singlepolicylist.Rows[0],skuText,oldPrice);
 			else  //多个，则弹出对话框供用户选择
 			{
-				SPChooseForm dlg = new SPChooseForm(singlepolicylist);
+				using (SPChooseForm dlg = new SPChooseForm(singlepolicylist))
                 if (dlg.ShowDialog() == DialogResult.OK && dlg.SelectedValid == true)
 				{
 					double newprice = this.CalcNewPrice(dlg.SelectedRow,skuText,oldPrice);

@@ -91,7 +91,7 @@ namespace pos.ClientEntity.SinglePolicy
             }
             else  //多个，则弹出对话框供用户选择
             {
-                SPChooseForm dlg = new SPChooseForm(singlepolicylist);
+                using (SPChooseForm dlg = new SPChooseForm(singlepolicylist))
                 if (dlg.ShowDialog() == DialogResult.OK && dlg.SelectedValid == true)
                 {
                     double newprice = this.CalcNewPrice(dlg.SelectedRow, skuText, oldPrice);

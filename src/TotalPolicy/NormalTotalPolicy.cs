@@ -45,9 +45,7 @@ namespace pos.ClientEntity.TotalPolicy
 			_skuData = skudtdata.Copy();
             _skuQty = 0;
             _skuAmount = 0.00;
-			// The totals cover all live lines before any policy runs. The special-price and
-			// reduction branches split their amount against this total, so it must stay the
-			// pre-policy figure.
+			// The totals cover all live lines before any policy runs.
 			if (_skuData != null && _skuData.Tables["td_saled_dt"] != null)
 			{
 				// 输入的有效行的数量、金额
@@ -445,6 +443,7 @@ namespace pos.ClientEntity.TotalPolicy
                 chooseForm.PosTable = this.tptable.Copy();
 				if (chooseForm.ShowDialog() == DialogResult.OK)
 					recInfo = chooseForm.RetValidTps;
+				chooseForm.Dispose();
 			}
 			else
             {
@@ -477,6 +476,12 @@ namespace pos.ClientEntity.TotalPolicy
 			string exeContent = tpRow["Execontent"].ToString();
 			// 打折、特价
 			double contentvalue = 0.00;
+			// The special-price and reduction branches split their amount against the pre-policy
+			// total of the lines the policy covers.
+			double policyAmount = 0.00;
+			foreach (DataRow skudrp in this._skuData.Tables["td_saled_dt"].Rows)
+				if (skudrp.RowState != DataRowState.Deleted && recInfo.SkuAL.Contains(skudrp["line"].ToString()))
+					policyAmount += double.Parse(skudrp["amount"].ToString());
 			// For exchange the content is not a number, so it is parsed only for the other styles.
 			if(exestyle != 4)contentvalue = double.Parse(exeContent);
 			// Style 1 multiplies each unit price by the content. Example: content 0.8 on fprice 50
@@ -487,7 +492,7 @@ namespace pos.ClientEntity.TotalPolicy
                 double tempOldPrice2 = 0.00;
                 foreach (DataRow skudrp in this._skuData.Tables["td_saled_dt"].Rows)
                 {
-                    if (skudrp.RowState != DataRowState.Deleted)
+                    if (skudrp.RowState != DataRowState.Deleted && recInfo.SkuAL.Contains(skudrp["line"].ToString()))
                     {
                         tempOldPrice2 = double.Parse(skudrp["fprice"].ToString());
                         double temp = TotalPolicyHelper.ExecutePolicyContent(exestyle, contentvalue, tempOldPrice2);
@@ -499,7 +504,7 @@ namespace pos.ClientEntity.TotalPolicy
 			else if(exestyle == 2)
             {
                 // 特价
-				TotalPolicyHelper.ExecutePolicyContent_SpecialAmount(contentvalue, this._skuData.Tables["td_saled_dt"], _skuAmount);
+				TotalPolicyHelper.ExecutePolicyContent_SpecialAmount(contentvalue, this._skuData.Tables["td_saled_dt"], policyAmount, recInfo.SkuAL);
 			}
 			else if(exestyle == 3)
             {
@@ -509,7 +514,7 @@ namespace pos.ClientEntity.TotalPolicy
 				this._skuData = this._skuData.Clone();
 				foreach (DataRow skudrp in sortedRows)
 					this._skuData.Tables["td_saled_dt"].ImportRow(skudrp);
-				TotalPolicyHelper.ExecutePolicyContent_MinusAmount(contentvalue, this._skuData.Tables["td_saled_dt"], _skuAmount);
+				TotalPolicyHelper.ExecutePolicyContent_MinusAmount(contentvalue, this._skuData.Tables["td_saled_dt"], policyAmount, recInfo.SkuAL);
 			}
 			else if(exestyle == 4)
             {
@@ -523,8 +528,8 @@ namespace pos.ClientEntity.TotalPolicy
 					// cancel the lines stay as they are.
 					this._skuData = skucForm.RetData.Copy();
 					skucForm.Close();
-					skucForm.Dispose();
 				}
+				skucForm.Dispose();
 			}
         }
 

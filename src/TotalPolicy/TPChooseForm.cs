@@ -171,9 +171,11 @@ namespace pos.ClientEntity.TotalPolicy
 		private void btnCancel_Click(object sender, System.EventArgs e)
 		{
 			// Cancel closes only after the cashier confirms, and the result stays null, so no
-			// policy is applied.
+			// policy is applied; "No" clears the Cancel result that btnCancel carries.
 			if(MessageBox.Show("取消将不使用任何整单策略，确定取消？", "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
 				this.Close();
+			else
+				this.DialogResult = DialogResult.None;
 		}
 
 		// 确认

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace pos.ClientEntity.TotalPolicy
 {
@@ -125,23 +126,23 @@ namespace pos.ClientEntity.TotalPolicy
                 {
                     _curop = QAOperater.NotEqual;
                     string strvalue = chramount.Substring(2, chramount.Length - 2);
-                    // Double.Parse uses the current culture, so a decimal point may not parse on a
-                    // machine set to a comma separator.
-                    this._amountvalue = Double.Parse(strvalue);//金额
+                    // The value is read with the invariant culture, so a decimal point parses on a
+                    // machine set to a comma separator too.
+                    this._amountvalue = Double.Parse(strvalue, CultureInfo.InvariantCulture);//金额
                     _iserror = false;
                 }
                 else if (chramount.StartsWith(">="))//大于等于
                 {
                     _curop = QAOperater.BigAndEqual;
                     string strvalue = chramount.Substring(2, chramount.Length - 2);
-                    this._amountvalue = Double.Parse(strvalue);//金额
+                    this._amountvalue = Double.Parse(strvalue, CultureInfo.InvariantCulture);//金额
                     _iserror = false;
                 }
                 else if (chramount.StartsWith("<="))//小于等于
                 {
                     _curop = QAOperater.SmallAndEqual;
                     string strvalue = chramount.Substring(2, chramount.Length - 2);
-                    this._amountvalue = Double.Parse(strvalue);//金额
+                    this._amountvalue = Double.Parse(strvalue, CultureInfo.InvariantCulture);//金额
                     _iserror = false;
                 }
                 else
@@ -158,7 +159,7 @@ namespace pos.ClientEntity.TotalPolicy
                     // A fragment with no operator loses its first character here as well, the same
                     // as in ExecQty.
                     string strvalue = chramount.Substring(1, chramount.Length - 1);
-                    this._amountvalue = Double.Parse(strvalue);//金额
+                    this._amountvalue = Double.Parse(strvalue, CultureInfo.InvariantCulture);//金额
                     _iserror = false;
                 }
             }

@@ -78,8 +78,9 @@ namespace pos.ClientEntity.TotalPolicy
         /// 整单启用的优惠
         /// </summary>
         /// <param name="exeContent"></param>
+        /// <param name="skual">策略命中的商品行</param>
         /// <returns></returns>
-        public static bool ExecutePolicyContent_MinusAmount(double exeContent, DataTable skutable, double totalskuamount)
+        public static bool ExecutePolicyContent_MinusAmount(double exeContent, DataTable skutable, double totalskuamount, ArrayList skual)
         {
             // With a zero total the share of each line cannot be found, so no line is changed and
             // false is returned.
@@ -90,9 +91,9 @@ namespace pos.ClientEntity.TotalPolicy
             
 			// 带dr.line 的优惠价格，最后计算剩余金额， 并造成重新计算价格参数
 			ArrayList lineal = new ArrayList();
-			// 获取数据列表
+			// 获取数据列表：只取策略命中的行
 			foreach (DataRow saledr in skutable.Rows)
-				if (saledr.RowState != DataRowState.Deleted)
+				if (saledr.RowState != DataRowState.Deleted && skual.Contains(saledr["line"].ToString()))
 					lineal.Add(saledr["line"]);
 
 			int lcount = lineal.Count;
@@ -141,12 +142,13 @@ namespace pos.ClientEntity.TotalPolicy
         /// <param name="exeContent"></param>
         /// <param name="skutable"></param>
         /// <param name="totalskuamount"></param>
+        /// <param name="skual">策略命中的商品行</param>
         /// <returns></returns>
-        public static bool ExecutePolicyContent_SpecialAmount(double exeContent, DataTable skutable, double totalskuamount)
+        public static bool ExecutePolicyContent_SpecialAmount(double exeContent, DataTable skutable, double totalskuamount, ArrayList skual)
         {
             // The special price becomes a reduction equal to the total minus the target. A target
             // above the total gives a negative reduction and raises the amounts.
-            return ExecutePolicyContent_MinusAmount(totalskuamount - exeContent, skutable, totalskuamount);
+            return ExecutePolicyContent_MinusAmount(totalskuamount - exeContent, skutable, totalskuamount, skual);
         }
 
         #region 工具类函数
