@@ -112,9 +112,7 @@ namespace pos.ClientEntity.SinglePolicy
                 return base.CalcNewPrice(row, skuText, oldPrice);
 
             int exestyle = int.Parse(row["Exestyle"].ToString());
-            // Execontent goes through float here, unlike the base, so a value like 0.85 may carry
-            // float rounding into the double.
-            double execontent = float.Parse(row["Execontent"].ToString());
+            double execontent = double.Parse(row["Execontent"].ToString());
 
             oldPrice = SinglePolicyHelp.ExecutePolicyContent(exestyle, execontent, oldPrice);
             // Stacks the member rate on the promotion price: TwiceDis when a rule matched (80 at
