@@ -523,7 +523,7 @@ namespace pos.ClientEntity
                     string style = row[td_saled_dtData.styleFld].ToString();//款号
                     string clr = row[td_saled_dtData.clrFld].ToString();//颜色
                     string size = row[td_saled_dtData.sizeFld].ToString();//尺码
-                    string stauts = row["MyStatusText"].ToString();
+                    string status = row["MyStatusText"].ToString();
                     string isHand = row["Ishand"].ToString();
                     this.strSkuDtData = this.strSkuDtData + sku + "," +
                         qty + "," +
@@ -531,7 +531,7 @@ namespace pos.ClientEntity
                         fprice + "," +
                         amount + "," +
                         sales + "," +
-                        stauts + ","+
+                        status + ","+
                         isHand+
                         "#";
                 }

@@ -146,16 +146,16 @@ namespace pos.ClientEntity.AddSinglePolicy
 			// Row values are parsed from text; a missing or non-numeric field throws here.
 			int int_novipdisc = int.Parse(row["novipdisc"].ToString());
 			int int_exetype = int.Parse(row["exetype"].ToString());
-			double flt_exetype = double.Parse(row["execontent"].ToString());
+			double dbl_execontent = double.Parse(row["execontent"].ToString());
 
 			// exetype 1 multiplies by execontent (0.8 turns 100 into 80), 2 sets a fixed price, 3
 			// subtracts an amount (100 minus 15 is 85). Any other type leaves the price unchanged.
 			if (int_exetype == 1)//折扣额为负数时，程序也应该支持正常运算
-				oldPrice = double.Parse(oldPrice.ToString()) * double.Parse(flt_exetype.ToString());
+				oldPrice = double.Parse(oldPrice.ToString()) * double.Parse(dbl_execontent.ToString());
 			if (int_exetype == 2)
-				oldPrice = flt_exetype;
+				oldPrice = dbl_execontent;
 			if (int_exetype == 3)
-				oldPrice = oldPrice - flt_exetype;
+				oldPrice = oldPrice - dbl_execontent;
 
 			// Member discount applies after the promotion unless novipdisc is 1: 80 times a
 			// TwiceDis of 0.9 gives 72.

@@ -492,15 +492,15 @@ namespace pos.ClientEntity.MultiPolicy
 			if(policyGrid.VisibleRowCount!=0)
 			{
 				_policyid=policyGrid[policyGrid.CurrentRowIndex,0].ToString();
-				// allsku collects every policy that shares at least one barcode with the chosen
+				// allpolicy collects every policy that shares at least one barcode with the chosen
 				// one, with no duplicates ignoring case. The chosen id is seeded first so it is
 				// never added twice.
-				ArrayList allsku=new ArrayList();
-				allsku.Add(_policyid);
+				ArrayList allpolicy=new ArrayList();
+				allpolicy.Add(_policyid);
 				int i;
 				bool ishas;
 				int j,k;
-				bool canadd;
+				bool isadded;
 				int g;
 				for(i=0;i<_skuscon.Length;i++)
 				{
@@ -516,31 +516,31 @@ namespace pos.ClientEntity.MultiPolicy
 					{						
 						for(k=0;k<_skuscon[i].MPAL.Count;k++)
 						{
-							canadd=false;
-							for(g=0;g<allsku.Count;g++)
-								if(_skuscon[i].MPAL[k].ToString().ToUpper()==allsku[g].ToString().ToUpper())
+							isadded=false;
+							for(g=0;g<allpolicy.Count;g++)
+								if(_skuscon[i].MPAL[k].ToString().ToUpper()==allpolicy[g].ToString().ToUpper())
 								{
-									canadd=true;
+									isadded=true;
 									break;
 								}
-							if(!canadd) allsku.Add(_skuscon[i].MPAL[k]);
+							if(!isadded) allpolicy.Add(_skuscon[i].MPAL[k]);
 						}
 					}
 				}
-				// What remains in allsku are the competing policies.
-				allsku.Remove(_policyid);
+				// What remains in allpolicy are the competing policies.
+				allpolicy.Remove(_policyid);
 
 				// Every policy not in the competing set is kept. Example: chosen A, line 1 offers
-				// A and B, line 2 offers B and C, and mpcons holds A, B, C, D. Then allsku is {B},
+				// A and B, line 2 offers B and C, and mpcons holds A, B, C, D. Then allpolicy is {B},
 				// so A, C and D are returned. The IndexOf lookup is case-sensitive.
-				ArrayList invalids=new ArrayList();
+				ArrayList valids=new ArrayList();
 				for(int k0=0;k0<_mpcons.Length;k0++)
-					if(allsku.IndexOf(_mpcons[k0].MPId)<0) invalids.Add(_mpcons[k0].MPId);
+					if(allpolicy.IndexOf(_mpcons[k0].MPId)<0) valids.Add(_mpcons[k0].MPId);
 
-				_retvalidmps=new MPolicyRecInfo[invalids.Count];
+				_retvalidmps=new MPolicyRecInfo[valids.Count];
 				// Each result is a new record with IsMPValid false and a copy of the barcode list
 				// from the first mpcons entry with the same id.
-				for(int k1=0;k1<_retvalidmps.Length;k1++) _retvalidmps[k1]=new MPolicyRecInfo(invalids[k1].ToString());
+				for(int k1=0;k1<_retvalidmps.Length;k1++) _retvalidmps[k1]=new MPolicyRecInfo(valids[k1].ToString());
 				for(int k2=0;k2<_retvalidmps.Length;k2++)
 				{
 					for(int k3=0;k3<_mpcons.Length;k3++)

@@ -74,7 +74,7 @@ namespace pos.ClientEntity.MultiPolicy
         protected System.Data.DataTable table = null;
         protected virtual MPolicyRecInfo[] GetPolicyList(bool ishasvip)
         {
-            bool b0 = true, b1 = false;
+            bool passed = true, failed = false;
             pos.ClientLogic.tc_posdiscountBL BLObj = new pos.ClientLogic.tc_posdiscountBL();
             pos.ClientDataModel.tc_posdiscountData data = BLObj.GetDataMultiPolicy(this._store);
 
@@ -178,7 +178,7 @@ namespace pos.ClientEntity.MultiPolicy
                                 case QAOperater.Bigger://>
                                     {
                                         if (skuqty > subitem.QtyValue)
-                                            mrecone.IsMPValid &= b0;
+                                            mrecone.IsMPValid &= passed;
                                         else
                                         {
                                             mrecone.IsMPValid = false;
@@ -193,7 +193,7 @@ namespace pos.ClientEntity.MultiPolicy
                                 case QAOperater.Smaller://<
                                     {
                                         if (skuqty < subitem.QtyValue)
-                                            mrecone.IsMPValid &= b0;
+                                            mrecone.IsMPValid &= passed;
                                         else
                                         {
                                             mrecone.IsMPValid = false;
@@ -204,7 +204,7 @@ namespace pos.ClientEntity.MultiPolicy
                                 case QAOperater.Equal://==   
                                     {
                                         if (skuqty == subitem.QtyValue)
-                                            mrecone.IsMPValid &= b0;
+                                            mrecone.IsMPValid &= passed;
                                         else
                                         {
                                             mrecone.IsMPValid = false;
@@ -215,7 +215,7 @@ namespace pos.ClientEntity.MultiPolicy
                                 case QAOperater.NotEqual://!=
                                     {
                                         if (skuqty != subitem.QtyValue)
-                                            mrecone.IsMPValid &= b0;
+                                            mrecone.IsMPValid &= passed;
                                         else
                                         {
                                             mrecone.IsMPValid = false;
@@ -226,7 +226,7 @@ namespace pos.ClientEntity.MultiPolicy
                                 case QAOperater.BigAndEqual://>=
                                     {
                                         if (skuqty >= subitem.QtyValue)
-                                            mrecone.IsMPValid &= b0;
+                                            mrecone.IsMPValid &= passed;
                                         else
                                         {
                                             mrecone.IsMPValid = false;
@@ -237,7 +237,7 @@ namespace pos.ClientEntity.MultiPolicy
                                 case QAOperater.SmallAndEqual://<=
                                     {
                                         if (skuqty <= subitem.QtyValue)
-                                            mrecone.IsMPValid &= b0;
+                                            mrecone.IsMPValid &= passed;
                                         else
                                         {
                                             mrecone.IsMPValid = false;
@@ -284,12 +284,12 @@ namespace pos.ClientEntity.MultiPolicy
                                 case QAOperater.Bigger://>
                                     {
                                         if (skuamount > subitem.AmountValue)
-                                            mrecone.IsMPValid &= b0;
+                                            mrecone.IsMPValid &= passed;
                                         else
                                         {
-                                            // ANDing with b1, which is false, gives the same
+                                            // ANDing with failed, which is false, gives the same
                                             // result as assigning false.
-                                            mrecone.IsMPValid &= b1;
+                                            mrecone.IsMPValid &= failed;
                                             continue;
                                         }
                                         break;
@@ -297,7 +297,7 @@ namespace pos.ClientEntity.MultiPolicy
                                 case QAOperater.Smaller://<
                                     {
                                         if (skuamount < subitem.AmountValue)
-                                            mrecone.IsMPValid &= b0;
+                                            mrecone.IsMPValid &= passed;
                                         else
                                         {
                                             mrecone.IsMPValid = false;
@@ -308,7 +308,7 @@ namespace pos.ClientEntity.MultiPolicy
                                 case QAOperater.Equal://==   
                                     {
                                         if (skuamount == subitem.AmountValue)
-                                            mrecone.IsMPValid &= b0;
+                                            mrecone.IsMPValid &= passed;
                                         else
                                         {
                                             mrecone.IsMPValid = false;
@@ -323,7 +323,7 @@ namespace pos.ClientEntity.MultiPolicy
                                         // does not pass on that operator.
                                         if (skuamount < 0.00001) { mrecone.IsMPValid = false; continue; }
                                         if (skuamount != subitem.AmountValue)
-                                            mrecone.IsMPValid &= b0;
+                                            mrecone.IsMPValid &= passed;
                                         else
                                         {
                                             mrecone.IsMPValid = false;
@@ -334,7 +334,7 @@ namespace pos.ClientEntity.MultiPolicy
                                 case QAOperater.BigAndEqual://>=
                                     {
                                         if (skuamount >= subitem.AmountValue)
-                                            mrecone.IsMPValid &= b0;
+                                            mrecone.IsMPValid &= passed;
                                         else
                                         {
                                             mrecone.IsMPValid = false;
@@ -345,7 +345,7 @@ namespace pos.ClientEntity.MultiPolicy
                                 case QAOperater.SmallAndEqual://<=
                                     {
                                         if (skuamount <= subitem.AmountValue)
-                                            mrecone.IsMPValid &= b0;
+                                            mrecone.IsMPValid &= passed;
                                         else
                                         {
                                             mrecone.IsMPValid = false;
@@ -377,10 +377,10 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.Bigger://>
                                                 {
                                                     if (skuamount > subitem.AmountValue && skuamount > subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
-                                                        mrecone.IsMPValid &= b1;
+                                                        mrecone.IsMPValid &= failed;
                                                         continue;
                                                     }
                                                     break;
@@ -388,7 +388,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.Smaller://<
                                                 {
                                                     if (skuamount > subitem.AmountValue && skuamount < subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -399,10 +399,10 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.Equal://==   
                                                 {
                                                     if (skuamount > subitem.AmountValue && skuamount == subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
-                                                        mrecone.IsMPValid &= b1;
+                                                        mrecone.IsMPValid &= failed;
                                                         continue;
                                                     }
                                                     break;
@@ -411,7 +411,7 @@ namespace pos.ClientEntity.MultiPolicy
                                                 {
                                                     if (skuamount > subitem.AmountValue && skuamount < 0.00001) { mrecone.IsMPValid = false; continue; }
                                                     if (skuamount > subitem.AmountValue && skuamount != subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -422,7 +422,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.BigAndEqual://>=
                                                 {
                                                     if (skuamount > subitem.AmountValue && skuamount >= subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -433,7 +433,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.SmallAndEqual://<=
                                                 {
                                                     if (skuamount > subitem.AmountValue && skuamount <= subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -459,10 +459,10 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.Bigger://>
                                                 {
                                                     if (skuamount < subitem.AmountValue && skuamount > subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
-                                                        mrecone.IsMPValid &= b1;
+                                                        mrecone.IsMPValid &= failed;
                                                         continue;
                                                     }
                                                     break;
@@ -470,7 +470,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.Smaller://<
                                                 {
                                                     if (skuamount < subitem.AmountValue && skuamount < subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -481,10 +481,10 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.Equal://==   
                                                 {
                                                     if (skuamount < subitem.AmountValue && skuamount == subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
-                                                        mrecone.IsMPValid &= b1;
+                                                        mrecone.IsMPValid &= failed;
                                                         continue;
                                                     }
                                                     break;
@@ -493,7 +493,7 @@ namespace pos.ClientEntity.MultiPolicy
                                                 {
                                                     if (skuamount < subitem.AmountValue && skuamount < 0.00001) { mrecone.IsMPValid = false; continue; }
                                                     if (skuamount < subitem.AmountValue && skuamount != subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -504,7 +504,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.BigAndEqual://>=
                                                 {
                                                     if (skuamount < subitem.AmountValue && skuamount >= subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -515,7 +515,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.SmallAndEqual://<=
                                                 {
                                                     if (skuamount < subitem.AmountValue && skuamount <= subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -541,10 +541,10 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.Bigger://>
                                                 {
                                                     if (skuamount == subitem.AmountValue && skuamount > subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
-                                                        mrecone.IsMPValid &= b1;
+                                                        mrecone.IsMPValid &= failed;
                                                         continue;
                                                     }
                                                     break;
@@ -552,7 +552,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.Smaller://<
                                                 {
                                                     if (skuamount == subitem.AmountValue && skuamount < subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -563,10 +563,10 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.Equal://==   
                                                 {
                                                     if (skuamount == subitem.AmountValue && skuamount == subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
-                                                        mrecone.IsMPValid &= b1;
+                                                        mrecone.IsMPValid &= failed;
                                                         continue;
                                                     }
                                                     break;
@@ -575,7 +575,7 @@ namespace pos.ClientEntity.MultiPolicy
                                                 {
                                                     if (skuamount == subitem.AmountValue && skuamount < 0.00001) { mrecone.IsMPValid = false; continue; }
                                                     if (skuamount == subitem.AmountValue && skuamount != subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -586,7 +586,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.BigAndEqual://>=
                                                 {
                                                     if (skuamount == subitem.AmountValue && skuamount >= subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -597,7 +597,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.SmallAndEqual://<=
                                                 {
                                                     if (skuamount == subitem.AmountValue && skuamount <= subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -624,10 +624,10 @@ namespace pos.ClientEntity.MultiPolicy
                                                 {
                                                     if (skuamount < 0.00001) { mrecone.IsMPValid = false; continue; }
                                                     if (skuamount != subitem.AmountValue && skuamount > subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
-                                                        mrecone.IsMPValid &= b1;
+                                                        mrecone.IsMPValid &= failed;
                                                         continue;
                                                     }
                                                     break;
@@ -636,7 +636,7 @@ namespace pos.ClientEntity.MultiPolicy
                                                 {
                                                     if (skuamount < 0.00001) { mrecone.IsMPValid = false; continue; }
                                                     if (skuamount != subitem.AmountValue && skuamount < subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -648,10 +648,10 @@ namespace pos.ClientEntity.MultiPolicy
                                                 {
                                                     if (skuamount < 0.00001) { mrecone.IsMPValid = false; continue; }
                                                     if (skuamount != subitem.AmountValue && skuamount == subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
-                                                        mrecone.IsMPValid &= b1;
+                                                        mrecone.IsMPValid &= failed;
                                                         continue;
                                                     }
                                                     break;
@@ -664,7 +664,7 @@ namespace pos.ClientEntity.MultiPolicy
                                                     if (skuamount == subitem.AmountValue || skuamount == subitem.AmountValue1) { mrecone.IsMPValid = false; continue; }    // 销售数完全一样，则可以问题     因为数量为浮点型。注意。
 
                                                     if (skuamount != subitem.AmountValue && skuamount != subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -676,7 +676,7 @@ namespace pos.ClientEntity.MultiPolicy
                                                 {
                                                     if (skuamount < 0.00001) { mrecone.IsMPValid = false; continue; }
                                                     if (skuamount != subitem.AmountValue && skuamount >= subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -688,7 +688,7 @@ namespace pos.ClientEntity.MultiPolicy
                                                 {
                                                     if (skuamount < 0.00001) { mrecone.IsMPValid = false; continue; }
                                                     if (skuamount != subitem.AmountValue && skuamount <= subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -712,10 +712,10 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.Bigger://>
                                                 {
                                                     if (skuamount >= subitem.AmountValue && skuamount > subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
-                                                        mrecone.IsMPValid &= b1;
+                                                        mrecone.IsMPValid &= failed;
                                                         continue;
                                                     }
                                                     break;
@@ -723,7 +723,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.Smaller://<
                                                 {
                                                     if (skuamount >= subitem.AmountValue && skuamount < subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -734,10 +734,10 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.Equal://==   
                                                 {
                                                     if (skuamount >= subitem.AmountValue && skuamount == subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
-                                                        mrecone.IsMPValid &= b1;
+                                                        mrecone.IsMPValid &= failed;
                                                         continue;
                                                     }
                                                     break;
@@ -749,7 +749,7 @@ namespace pos.ClientEntity.MultiPolicy
                                                     if (skuamount == subitem.AmountValue1)
                                                     { mrecone.IsMPValid = false; continue; }
                                                     if (skuamount >= subitem.AmountValue && skuamount != subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -760,7 +760,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.BigAndEqual://>=
                                                 {
                                                     if (skuamount >= subitem.AmountValue && skuamount >= subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -771,7 +771,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.SmallAndEqual://<=
                                                 {
                                                     if (skuamount >= subitem.AmountValue && skuamount <= subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -795,10 +795,10 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.Bigger://>
                                                 {
                                                     if (skuamount <= subitem.AmountValue && skuamount > subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
-                                                        mrecone.IsMPValid &= b1;
+                                                        mrecone.IsMPValid &= failed;
                                                         continue;
                                                     }
                                                     break;
@@ -806,7 +806,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.Smaller://<
                                                 {
                                                     if (skuamount <= subitem.AmountValue && skuamount < subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -817,10 +817,10 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.Equal://==   
                                                 {
                                                     if (skuamount <= subitem.AmountValue && skuamount == subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
-                                                        mrecone.IsMPValid &= b1;
+                                                        mrecone.IsMPValid &= failed;
                                                         continue;
                                                     }
                                                     break;
@@ -831,7 +831,7 @@ namespace pos.ClientEntity.MultiPolicy
                                                     if (skuamount == subitem.AmountValue1)
                                                     { mrecone.IsMPValid = false; continue; }
                                                     if (skuamount <= subitem.AmountValue && skuamount != subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -842,7 +842,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.BigAndEqual://>=
                                                 {
                                                     if (skuamount <= subitem.AmountValue && skuamount >= subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;
@@ -853,7 +853,7 @@ namespace pos.ClientEntity.MultiPolicy
                                             case QAOperater.SmallAndEqual://<=
                                                 {
                                                     if (skuamount <= subitem.AmountValue && skuamount <= subitem.AmountValue1)
-                                                        mrecone.IsMPValid &= b0;
+                                                        mrecone.IsMPValid &= passed;
                                                     else
                                                     {
                                                         mrecone.IsMPValid = false;

@@ -69,7 +69,7 @@ namespace pos.ClientEntity.MultiPolicy
 		private int countC=0;
 		private int countD=0;
 		private string isexist = string.Empty;
-		private string aaaa=string.Empty;
+		private string isrepeated=string.Empty;
 		private double	newprice =0;
 		private string	ttempstrTwo=string.Empty;
 		private string	ttempstr=string.Empty;
@@ -580,7 +580,7 @@ public SkuChangeForMPForm()
 						// slot, and skuNum then counts a repeat against that slot.
 						writeSku();
 						skuNum();
-						if (aaaa!="yes")
+						if (isrepeated!="yes")
 							txtCountSku();
 						// countt moves to the next slot after each accepted scan; skuNum already
 						// stepped it back by one, so the net effect depends on that step.
@@ -728,20 +728,20 @@ public SkuChangeForMPForm()
 		private void skuNum(){
 			if (tbSku.Text==firstNum){
 				countA++;
-				aaaa="yes";
+				isrepeated="yes";
 				label6.Text=countA.ToString();
 				tbSku.Focus() ;
 
 			}
 			if (tbSku.Text==secondNum){
 				countB++;
-				aaaa="yes";
+				isrepeated="yes";
 				label5.Text=countB.ToString();
 				tbSku.Focus() ;
 			}
 			if (tbSku.Text==thirdNum){
 				countC++;
-				aaaa="yes";
+				isrepeated="yes";
 				label7.Text=countC.ToString();
 				tbSku.Focus() ;
 				
