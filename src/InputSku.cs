@@ -579,11 +579,9 @@ namespace pos.ClientEntity
             _skuNewRow["attrib20"] = _skuRow["attrib20"];
             
             DataRow tcp;
-            string asdsf;
             if (_priceData.Tables["tc_styleprice"].Rows.Count != 0)
             {
                 tcp = _priceData.Tables["tc_styleprice"].Rows[0];
-                asdsf = tcp["fprice"].ToString();
                 _skuNewRow["fprice"] = tcp["fprice"];
                 _skuNewRow["fob"] = tcp["fob"];
                 _skuNewRow["convip"] = tcp["convip"];

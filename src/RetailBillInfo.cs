@@ -151,9 +151,7 @@ namespace pos.ClientEntity
 
 			td_saledBillBL saleBll = new td_saledBillBL();
 
-			bool rtn = saleBll.SaveBillData(_mainData,_skuDtData,_payDtData);
-
-			return rtn;
+			return saleBll.SaveBillData(_mainData,_skuDtData,_payDtData);
 		}
         public bool SaveDataYS()
         {
@@ -164,9 +162,7 @@ namespace pos.ClientEntity
 
             td_saledBillBL saleBll = new td_saledBillBL();
 
-            bool rtn = saleBll.SaveBillData(_mainData, _skuDtData, _payDtData,_payDtYSData);
-
-            return rtn;
+            return saleBll.SaveBillData(_mainData, _skuDtData, _payDtData,_payDtYSData);
         }
 
 		public bool HangUpData()

@@ -163,7 +163,7 @@ namespace pos.ClientEntity.AddSinglePolicy
 			{
 				if (int_novipdisc != 1)
 				{
-					oldPrice = oldPrice * (double)vtypeinfo.TwiceDis;
+					oldPrice = oldPrice * vtypeinfo.TwiceDis;
 				}
 			}
 

@@ -18,8 +18,7 @@ namespace pos.ClientEntity.MultiPolicy
             if( sourceString.ToUpper().StartsWith( findString.ToUpper() ))
                 return 0;
             
-            int found = sourceString.IndexOf( findString );
-            return found;
+            return sourceString.IndexOf( findString );
         }
 
 

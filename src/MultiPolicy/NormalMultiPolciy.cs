@@ -1190,7 +1190,6 @@ namespace pos.ClientEntity.MultiPolicy
                     if (dr.RowState == DataRowState.Deleted) continue;
                     if (dr["id"].ToString().ToUpper() == mpoid.ToUpper())
                     {
-                        String mid = dr["id"].ToString().ToUpper();
                         draft = dr;
                         break;
                     }
@@ -1361,7 +1360,6 @@ namespace pos.ClientEntity.MultiPolicy
                     if (dr.RowState == DataRowState.Deleted) continue;
                     if (dr["id"].ToString().ToUpper() == mpoid.ToUpper())
                     {
-                        String mid = dr["id"].ToString().ToUpper();
                         draft = dr;
                         break;
                     }
@@ -1477,9 +1475,7 @@ namespace pos.ClientEntity.MultiPolicy
 
 
             pos.ClientLogic.TDefDiscountBL bl = new pos.ClientLogic.TDefDiscountBL();
-            pos.ClientDataModel.TDefDiscountData data = bl.GetVIPDiscount(viptype);
-
-            pos.ClientDataModel.TDefDiscountData dsTDefDiscount = data;
+            pos.ClientDataModel.TDefDiscountData dsTDefDiscount = bl.GetVIPDiscount(viptype);
             if (dsTDefDiscount == null || dsTDefDiscount.Tables["TDefDiscount"] == null || dsTDefDiscount.Tables["TDefDiscount"].Rows.Count <=0)
                 return;
             if (dsTDefDiscount.Tables["TDefDiscount"].Rows.Count > 1)
