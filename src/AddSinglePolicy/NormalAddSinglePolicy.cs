@@ -150,11 +150,11 @@ namespace pos.ClientEntity.AddSinglePolicy
 
 			// exetype 1 multiplies by execontent (0.8 turns 100 into 80), 2 sets a fixed price, 3
 			// subtracts an amount (100 minus 15 is 85). Any other type leaves the price unchanged.
-			if (int_exetype == 1)//折扣额为负数时，程序也应该支持正常运算
+			if (int_exetype == (int)SinglePolicyHelp.PosExeType.Discount)//折扣额为负数时，程序也应该支持正常运算
 				oldPrice = double.Parse(oldPrice.ToString()) * double.Parse(dbl_execontent.ToString());
-			if (int_exetype == 2)
+			if (int_exetype == (int)SinglePolicyHelp.PosExeType.SpecialPrice)
 				oldPrice = dbl_execontent;
-			if (int_exetype == 3)
+			if (int_exetype == (int)SinglePolicyHelp.PosExeType.MinusPrice)
 				oldPrice = oldPrice - dbl_execontent;
 
 			// Member discount applies after the promotion unless novipdisc is 1: 80 times a

@@ -36,16 +36,16 @@ namespace pos.ClientEntity.MultiPolicy
         double NewPrice=0 ;
             switch (type)//1 打折，2特价 3优惠，4换货
             {
-                case 1:
+                case (int)PosExeType.Discount:
                     // For type 1, exeContent is a multiplier, so 0.8 on a price of 50 yields 40.
                     NewPrice = oldPrice * exeContent;
                     break;
-                case 2:
+                case (int)PosExeType.SpecialPrice:
                     NewPrice = exeContent;
                     break;
                 // Type 4 falls through with NewPrice still 0, while type 3 and unknown types
                 // return oldPrice unchanged.
-                case 4:
+                case (int)PosExeType.Exchange:
                     break;
                 default:
                     NewPrice = oldPrice ;   
@@ -297,16 +297,16 @@ namespace pos.ClientEntity.MultiPolicy
             string typetext=string.Empty ;
             switch(type)
             {
-                case 1 :
+                case (int)PosExeType.Discount:
                     typetext = "打折";
                     break;
-                case 2:
+                case (int)PosExeType.SpecialPrice:
                     typetext = "特价";
                     break;
-                case 3 :
+                case (int)PosExeType.MinusPrice:
                     typetext = "优惠";
                     break;
-                case 4 :
+                case (int)PosExeType.Exchange:
                     typetext = "换货";
                     break;
             }

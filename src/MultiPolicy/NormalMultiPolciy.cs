@@ -1207,11 +1207,11 @@ namespace pos.ClientEntity.MultiPolicy
                     // Exestyle 4 is an item exchange, and its Execontent is passed to
                     // SkuChangeForMPForm as text. Every other style needs a numeric Execontent,
                     // and double.Parse throws if it is not.
-                    if (exestyle != 4)
+                    if (exestyle != (int)PosExeType.Exchange)
                         exevalue = double.Parse(execontent);
                     switch (exestyle)
                     {
-                        case 1:
+                        case (int)PosExeType.Discount:
                             {
                                 //折扣优惠处理
                                 for (int j = 0; j < tmpmpone.SkuAL.Count; j++)
@@ -1258,17 +1258,17 @@ namespace pos.ClientEntity.MultiPolicy
                                 }//end for j
                             }
                             break;
-                        case 3:
+                        case (int)PosExeType.MinusPrice:
                             MultiPolicyHelper.ExecutePolicyContent_MinusAmount(exevalue, tmpmpone.SkuAL, this._skuData.Tables["td_saled_dt"], GetSkuALAmount(tmpmpone.SkuAL), this._IsMultiPolicy);
                             break;
-                        case 2:
+                        case (int)PosExeType.SpecialPrice:
                             {
                                 //底线
                                 exevalue = exevalue * _comtactful;
                                 MultiPolicyHelper.ExecutePolicyContent_SpecialAmount(exevalue, tmpmpone.SkuAL, this._skuData.Tables["td_saled_dt"], this._IsMultiPolicy);
                             }
                             break;
-                        case 4:
+                        case (int)PosExeType.Exchange:
                             {
                                 // If the exchange form returns OK, its data replaces the whole
                                 // slip DataSet. Any policy later in realmps then works on the
@@ -1372,11 +1372,11 @@ namespace pos.ClientEntity.MultiPolicy
                     string execontent = draft["Execontent"].ToString();
                     string tempid = draft["name"].ToString();
                     double exevalue = 0;
-                    if (exestyle != 4)
+                    if (exestyle != (int)PosExeType.Exchange)
                         exevalue = double.Parse(execontent);
                     switch (exestyle)
                     {
-                        case 1:
+                        case (int)PosExeType.Discount:
                             {
                                 //折扣优惠处理
                                 for (int j = 0; j < tmpmpone.SkuAL.Count; j++)
@@ -1417,13 +1417,13 @@ namespace pos.ClientEntity.MultiPolicy
                                 }//end for j
                             }
                             break;
-                        case 3:
+                        case (int)PosExeType.MinusPrice:
                             MultiPolicyHelper.ExecutePolicyContent_MinusAmount(exevalue, tmpmpone.SkuAL, this._skuData.Tables["td_saled_dt"], GetSkuALAmount(tmpmpone.SkuAL), this._IsMultiPolicy);
                             break;
-                        case 2:
+                        case (int)PosExeType.SpecialPrice:
                             MultiPolicyHelper.ExecutePolicyContent_SpecialAmount(exevalue, tmpmpone.SkuAL, this._skuData.Tables["td_saled_dt"], this._IsMultiPolicy);
                             break;
-                        case 4:
+                        case (int)PosExeType.Exchange:
                             {
                                 SkuChangeForMPForm skuextchangeform = new SkuChangeForMPForm(this._skuData, this._store, execontent, this._skuExt, tempid, this._IsSkuOut, this._intSkuExt, this._arrSkuExt);
                                 if (skuextchangeform.ShowDialog() == DialogResult.OK)
@@ -1516,7 +1516,7 @@ namespace pos.ClientEntity.MultiPolicy
                     oldPrice = double.Parse(draft["fprice"].ToString());
                     // Style 1 is the same percentage operation that the policy engine uses for
                     // discount policies.
-                    double newprice = MultiPolicyHelper.ExecutePolicyContent(1, f, oldPrice);
+                    double newprice = MultiPolicyHelper.ExecutePolicyContent((int)PosExeType.Discount, f, oldPrice);
                     draft["fprice"] = newprice;
                     SetSkuRowPrice(draft);
                 }

@@ -483,10 +483,10 @@ namespace pos.ClientEntity.TotalPolicy
 				if (skudrp.RowState != DataRowState.Deleted && recInfo.SkuAL.Contains(skudrp["line"].ToString()))
 					policyAmount += double.Parse(skudrp["amount"].ToString());
 			// For exchange the content is not a number, so it is parsed only for the other styles.
-			if(exestyle != 4)contentvalue = double.Parse(exeContent);
+			if(exestyle != (int)PosExeType.Exchange)contentvalue = double.Parse(exeContent);
 			// Style 1 multiplies each unit price by the content. Example: content 0.8 on fprice 50
 			// gives 40, and then amount and discount are worked out again.
-			if(exestyle == 1)
+			if(exestyle == (int)PosExeType.Discount)
             {
 				// 打折
                 double tempOldPrice2 = 0.00;
@@ -501,12 +501,12 @@ namespace pos.ClientEntity.TotalPolicy
 					}
 				}
 			}
-			else if(exestyle == 2)
+			else if(exestyle == (int)PosExeType.SpecialPrice)
             {
                 // 特价
 				TotalPolicyHelper.ExecutePolicyContent_SpecialAmount(contentvalue, this._skuData.Tables["td_saled_dt"], policyAmount, recInfo.SkuAL);
 			}
-			else if(exestyle == 3)
+			else if(exestyle == (int)PosExeType.MinusPrice)
             {
                 // 优惠
 				// 按金额升序重新排列商品行
@@ -516,7 +516,7 @@ namespace pos.ClientEntity.TotalPolicy
 					this._skuData.Tables["td_saled_dt"].ImportRow(skudrp);
 				TotalPolicyHelper.ExecutePolicyContent_MinusAmount(contentvalue, this._skuData.Tables["td_saled_dt"], policyAmount, recInfo.SkuAL);
 			}
-			else if(exestyle == 4)
+			else if(exestyle == (int)PosExeType.Exchange)
             {
                 // 换货
                 pos.ClientEntity.MultiPolicy.SkuChangeForMPForm skucForm = new pos.ClientEntity.MultiPolicy.SkuChangeForMPForm(_skuData, _store, exeContent, 0, string.Empty, _IsSkuOut, _intSkuExt, _arrSkuExt);

@@ -50,19 +50,19 @@ namespace pos.ClientEntity.TotalPolicy
             switch (type)
 			{
 				// 打折
-                case 1 :
+                case (int)PosExeType.Discount:
 					{
 						curprice = oldPrice*exeContent;
 						break;
 					}
 				// 特价
-				case 2 :
+				case (int)PosExeType.SpecialPrice:
 					{
 						curprice = exeContent;
 						break;
 					}
 				// 换货
-				case 4 :
+				case (int)PosExeType.Exchange:
 					{
 						break;
 					}
@@ -181,16 +181,16 @@ namespace pos.ClientEntity.TotalPolicy
             // An unknown code gives back an empty string.
             switch (type)
             {
-                case 1:
+                case (int)PosExeType.Discount:
                     txt = "打折";
                     break;
-                case 2:
+                case (int)PosExeType.SpecialPrice:
                     txt = "特价";
                     break;
-                case 3:
+                case (int)PosExeType.MinusPrice:
                     txt = "优惠";
                     break;
-                case 4:
+                case (int)PosExeType.Exchange:
                     txt = "换货";
                     break;
             }
