@@ -386,7 +386,7 @@ public SkuChangeForMPForm()
 		private void SkuChangeForMPForm_Load(object sender, System.EventArgs e)
 		{
 			this.tbSku.Focus() ;
-			txtCountSkut();
+			clearSlotPrice();
 		}
 
 		private void btnOk_Click(object sender, System.EventArgs e)
@@ -659,7 +659,7 @@ public SkuChangeForMPForm()
 		/// Resets the price label of the current slot to zero currency on load; with countt
 		/// starting at 1 this touches only lblStyle.
 		/// </summary>
-		private void txtCountSkut(){
+		private void clearSlotPrice(){
 			newpricet = 0;
 			if (countt==1)
 				lblStyle.Text = newpricet.ToString("c");
